@@ -16,6 +16,11 @@ namespace CSharpUtilities
 			return result;
 		}
 		
+		public static T[] ToArray<T>( Set<T> set )
+		{
+			return ToArray<T>( (ICollection)set );
+		}
+		
 		public static T[] Slice<T>( T[] source, int fromIndex ) 
 		{ 
 			// With fromIndex equal to source.Length the length is 0 and an empty array comes back;

@@ -21,6 +21,7 @@ namespace CSharpUtilities
 			XmlWriterSettings.Indent = true;
 			XmlWriterSettings.NewLineOnAttributes = true;
 			XmlWriterSettings.Encoding = new UTF8Encoding(false);
+			XmlWriterSettings.NewLineChars = "\r\n";
 		}
 
 		/// <summary>
