@@ -1,0 +1,44 @@
+using System;
+using System.Windows;
+using System.Windows.Data;
+
+namespace CSharpUtilities.Converters
+{
+    /// <summary>
+    ///     Logical Or of boolean inputs. A null values array or any null element gives
+    ///     DependencyProperty.UnsetValue. Otherwise evaluation stops at the first true; a non-boolean
+    ///     element reached before that gives DependencyProperty.UnsetValue too.
+    /// </summary>
+    public class OrMultiValueConverter : IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter,
+                              System.Globalization.CultureInfo culture)
+        {
+            if (values == null || Array.IndexOf(values, null) >= 0)
+            {
+                return DependencyProperty.UnsetValue;
+            }
+
+            for (int i = 0; i < values.Length; i++)
+            {
+                if (!(values[i] is bool))
+                {
+                    return DependencyProperty.UnsetValue;
+                }
+
+                if ((bool)values[i])
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter,
+                                    System.Globalization.CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}
