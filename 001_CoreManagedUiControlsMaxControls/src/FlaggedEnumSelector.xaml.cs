@@ -48,7 +48,8 @@ namespace CoreManagedUiControls.MaxControls
       }
 
       public static readonly DependencyProperty ItemsProperty =
-         DependencyProperty.Register("Items", typeof(ReadOnlyCollection<EnumSelectionEntry>), typeof(FlaggedEnumSelector));
+         DependencyProperty.Register("Items", typeof(ReadOnlyCollection<EnumSelectionEntry>), typeof(FlaggedEnumSelector),
+         new FrameworkPropertyMetadata(null, OnItemsChanged));
       private static void OnItemsChanged(object sender, DependencyPropertyChangedEventArgs args)
       {
          (sender as FlaggedEnumSelector).OnItemsChanged(args);
@@ -137,13 +138,10 @@ namespace CoreManagedUiControls.MaxControls
 
       private void SetComboContents()
       {
-         if (this.EnumValueList != null)
-         {
-            GenerateAvailableValues(this.EnumValueList.Split(','));
-            this.Items = new ReadOnlyCollection<EnumSelectionEntry>(this.AvailableValues);
-         }
-
-         this.ArrangeComboContents();
+         // The entries need the enum type, so they are built (from EnumValueList, see
+         // GenerateAvailableValues) and set up by ArrangeComboContents once Value is known.
+         if (this.Value != null)
+            this.ArrangeComboContents();
       }
       private void ArrangeComboContents()
       {
@@ -252,9 +250,9 @@ namespace CoreManagedUiControls.MaxControls
 
       private void GenerateAvailableValues()
       {
-         // The resource is keyed by the enum's full name and holds one comma-separated string of
-         // display texts. FindResource throws when the key is not found.
-         string allValues = (string)this.FindResource(this.GetLookupKey());
+         // The texts are EnumValueList, if set, or else the resource keyed by the enum's full name:
+         // one comma-separated string of display texts. FindResource throws when the key is not found.
+         string allValues = this.EnumValueList ?? (string)this.FindResource(this.GetLookupKey());
          string[] values = allValues.Split(',');
          this.GenerateAvailableValues(values);
 

@@ -78,9 +78,9 @@ namespace CSharpUtilities.Converters
         /// </returns>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // This returns UnsetValue when the type or dictionary is not configured yet. It throws
-            // if both are set but the key is absent.
-            if (!CheckPreconditions())
+            // This returns UnsetValue while the type or the values are not known yet. The values are
+            // either set directly or loaded from the dictionary, which throws if the key is absent.
+            if (null == EnumType || null == AvailableValues)
             {
                 return DependencyProperty.UnsetValue;
             }
@@ -111,7 +111,7 @@ namespace CSharpUtilities.Converters
         public object ConvertBack(object value, Type targetType, object parameter,
                                   System.Globalization.CultureInfo culture)
         {
-            if (!CheckPreconditions())
+            if (null == EnumType || null == AvailableValues)
             {
                 return DependencyProperty.UnsetValue;
             }
