@@ -39,7 +39,8 @@ namespace CoreManagedUiControls.MaxControls
          set { SetValue(ItemsProperty, value); }
       }
       private static DependencyProperty ItemsProperty = DependencyProperty.Register("Items",
-            typeof(ReadOnlyCollection<string>), typeof(EnumSelector));
+            typeof(ReadOnlyCollection<string>), typeof(EnumSelector),
+            new FrameworkPropertyMetadata(null, OnItemsChanged));
 
       public static void OnItemsChanged(object sender, DependencyPropertyChangedEventArgs args)
       {

@@ -32,6 +32,14 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
 
         private void OnViewsChanged (DependencyPropertyChangedEventArgs e)
         {
+            // The handler follows Views from the replaced collection to the new one.
+            ObservableCollection<ViewportTab> oldViews = e.OldValue as ObservableCollection<ViewportTab>;
+            if (oldViews != null)
+                oldViews.CollectionChanged -= Views_CollectionChanged;
+
+            ObservableCollection<ViewportTab> newViews = e.NewValue as ObservableCollection<ViewportTab>;
+            if (newViews != null)
+                newViews.CollectionChanged += Views_CollectionChanged;
         }
 
         private void Views_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) {
