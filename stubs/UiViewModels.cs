@@ -1,9 +1,10 @@
-// Stand-in for the host application's UiViewModels assembly, namespace UiViewModels.ActionContainer
-// (not available here): the menu bar view models that the toolbar controls bind to.
-// Only the members that the project's code calls or its views bind, with plain behaviour: settable
-// properties raise PropertyChanged, collections are ObservableCollections, browsing moves from tab
-// to tab, a tab's access key is the letter after the '&' in its name, and a tab's filter text keeps
-// the items whose titles contain it.
+// Stand-in for the host application's UiViewModels assembly (not available here).
+// Only the members that the project's code calls, implements or its views bind, with plain
+// behaviour: settable properties raise PropertyChanged, collections are ObservableCollections,
+// browsing moves from tab to tab, a tab's access key is the letter after the '&' in its name,
+// and a tab's filter text keeps the items whose titles contain it.
+// UiViewModels.Menu is only imported by the project's code; an empty namespace does not reach
+// a referencing assembly, so one placeholder type holds it.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -318,5 +319,107 @@ namespace UiViewModels.ActionContainer
 
 		/// <summary>Index into ResultItems of the highlighted result; -1 when none is.</summary>
 		public int HighlightedIndex { get { return mHighlightedIndex; } set { SetProperty( ref mHighlightedIndex, value ); } }
+	}
+}
+
+namespace UiViewModels.Actions
+{
+	public interface ICuiAction
+	{
+		bool IsEnabled { get; }
+	}
+
+	public static class DockStates
+	{
+		[Flags]
+		public enum Dock
+		{
+			Left = 1,
+			Top = 2,
+			Right = 4,
+			Bottom = 8,
+			Floating = 16,
+		}
+	}
+
+	/// <summary>A window that the host can dock at the sides it names or let float.</summary>
+	public interface ICuiDockableWindow
+	{
+		DockStates.Dock DockingModes { get; }
+		Type ContentType { get; }
+		string WindowTitle { get; }
+		string ObjectName { get; }
+		object CreateDockableContent();
+		void SetContentDockMode( object dockableContent, DockStates.Dock dockMode );
+	}
+}
+
+namespace UiViewModels.ViewportTabs
+{
+	using NotifyingViewModel = UiViewModels.ActionContainer.NotifyingViewModel;
+
+	public class ViewportTab : NotifyingViewModel
+	{
+		public enum ViewportTabStatus
+		{
+			Unloaded,
+			Loaded,
+			LoadedButModified,
+		}
+
+		public enum ViewportType
+		{
+			Perspective,
+			Camera,
+		}
+
+		public enum ViewportLayout
+		{
+			SingleViewport,
+			DualHorizontalViewport,
+			DualHorizontalViewportWithSmallerLeft,
+			DualHorizontalViewportWithSmallerRight,
+			DualVerticalViewport,
+			TripleViewport,
+			Quad,
+			QuadWithWAllLeft,
+			QuadWithWAllRight,
+			QuadWithWAllTop,
+			QuadWithWAllBottom,
+			WAll,
+			StackedFullWithLeftRigthSplit,
+			StackedFullWithTopBottomSplit,
+			LayoutPerspSingle,
+			Layout1C,
+			Layout3Right,
+		}
+
+		private string mName;
+		private int mViewIndex;
+
+		public string Name { get { return mName; } set { SetProperty( ref mName, value ); } }
+
+		/// <summary>Zero-based position of the view.</summary>
+		public int ViewIndex { get { return mViewIndex; } set { SetProperty( ref mViewIndex, value ); } }
+	}
+
+	public class ViewportPreset : NotifyingViewModel
+	{
+		private string mName;
+		private ViewportTab.ViewportLayout mLayout;
+		private ObservableCollection<ViewportTab.ViewportType> mTypesInLayout;
+
+		public string Name { get { return mName; } set { SetProperty( ref mName, value ); } }
+		public ViewportTab.ViewportLayout Layout { get { return mLayout; } set { SetProperty( ref mLayout, value ); } }
+
+		/// <summary>The type of each viewport in the layout, in viewport order.</summary>
+		public ObservableCollection<ViewportTab.ViewportType> TypesInLayout { get { return mTypesInLayout; } set { SetProperty( ref mTypesInLayout, value ); } }
+	}
+}
+
+namespace UiViewModels.Menu
+{
+	internal static class NamespacePlaceholder
+	{
 	}
 }
