@@ -2,7 +2,7 @@
 // Only the members that the project's code calls, implements or its views bind, with plain
 // behaviour: settable properties raise PropertyChanged, collections are ObservableCollections,
 // browsing moves from tab to tab, a tab's access key is the letter after the '&' in its name,
-// and a tab's filter text keeps the items whose titles contain it.
+// and a tab's filter text, like the global search text, keeps the items whose titles contain it.
 // UiViewModels.Menu is only imported by the project's code; an empty namespace does not reach
 // a referencing assembly, so one placeholder type holds it.
 using System;
@@ -37,12 +37,12 @@ namespace UiViewModels.ActionContainer
 		}
 	}
 
-	public interface ICuiActionCommand : ICommand
+	public interface ICuiActionCommand : ICommand, UiViewModels.Actions.ICuiAction
 	{
-		bool IsEnabled { get; }
 		string TooltipKey { get; }
 		string MenuText { get; }
 		string ActionText { get; }
+		void RaiseCanExecuteChanged();
 	}
 
 	public class Toolbar : NotifyingViewModel
@@ -148,8 +148,10 @@ namespace UiViewModels.ActionContainer
 					return;
 				}
 
-				SetProperty( ref mIsBrowsing, value );
+				// The toolbar's browse mode is updated before the tab's menu opens on the notification.
+				mIsBrowsing = value;
 				Toolbar?.OnTabBrowsingChanged( this );
+				OnPropertyChanged( "IsBrowsing" );
 			}
 		}
 
@@ -168,11 +170,17 @@ namespace UiViewModels.ActionContainer
 				IsFilterApplied = !string.IsNullOrEmpty( value );
 				foreach( ToolbarItem item in Panels.Where( p => p != null ).SelectMany( p => p.Items ) )
 				{
-					item.IsInFilterCondition = !IsFilterApplied
-						|| ( item.Title != null && item.Title.Replace( "&", "" ).IndexOf( value, StringComparison.OrdinalIgnoreCase ) >= 0 );
+					item.IsInFilterCondition = !IsFilterApplied || TitleContains( item, value );
 				}
 			}
 		}
+
+		/// <summary>The item's title, without '&amp;', contains the text, ignoring case.</summary>
+		internal static bool TitleContains( ToolbarItem item, string text )
+		{
+			return item.Title != null && item.Title.Replace( "&", "" ).IndexOf( text, StringComparison.OrdinalIgnoreCase ) >= 0;
+		}
+
 		public SelectionInputType CurrentSelectionType { get { return mCurrentSelectionType; } set { SetProperty( ref mCurrentSelectionType, value ); } }
 
 		/// <summary>The highlighted item is marked IsHighlighted; the one before it is unmarked.</summary>
@@ -314,8 +322,46 @@ namespace UiViewModels.ActionContainer
 	{
 		private ObservableCollection<ToolbarItem> mResultItems = new ObservableCollection<ToolbarItem>();
 		private int mHighlightedIndex = -1;
+		private string mSearchFilter;
 
-		public ObservableCollection<ToolbarItem> ResultItems { get { return mResultItems; } set { SetProperty( ref mResultItems, value ); } }
+		/// <summary>The toolbar whose items are searched; set by whoever builds the view models.</summary>
+		public Toolbar Toolbar { get; set; }
+
+		/// <summary>
+		/// The searched text. Setting it fills ResultItems with the toolbar's items whose titles,
+		/// without '&amp;', contain it (ignoring case); empty text finds nothing.
+		/// </summary>
+		public string SearchFilter
+		{
+			get { return mSearchFilter; }
+			set
+			{
+				SetProperty( ref mSearchFilter, value );
+				IEnumerable<ToolbarItem> items = Toolbar == null || string.IsNullOrEmpty( value ) ? Enumerable.Empty<ToolbarItem>()
+					: Toolbar.Tabs.SelectMany( t => t.Panels ).Where( p => p != null ).SelectMany( p => p.Items );
+				ResultItems = new ObservableCollection<ToolbarItem>( items.Where( i => ToolbarTab.TitleContains( i, value ) ) );
+			}
+		}
+
+		/// <summary>Filled results have the first one highlighted; the old highlight is cleared.</summary>
+		public ObservableCollection<ToolbarItem> ResultItems
+		{
+			get { return mResultItems; }
+			set
+			{
+				if( HighlightedIndex >= 0 && HighlightedIndex < mResultItems.Count )
+				{
+					mResultItems[ HighlightedIndex ].IsHighlighted = false;
+				}
+
+				SetProperty( ref mResultItems, value );
+				HighlightedIndex = value.Count > 0 ? 0 : -1;
+				if( HighlightedIndex == 0 )
+				{
+					value[ 0 ].IsHighlighted = true;
+				}
+			}
+		}
 
 		/// <summary>Index into ResultItems of the highlighted result; -1 when none is.</summary>
 		public int HighlightedIndex { get { return mHighlightedIndex; } set { SetProperty( ref mHighlightedIndex, value ); } }

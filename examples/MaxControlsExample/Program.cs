@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using CoreManagedUiControls.MaxControls;
 using CoreManagedUiControls.MaxControls.Toolbar;
 using UiViewModels.ActionContainer;
@@ -13,8 +14,9 @@ namespace MaxControlsExample
     {
         public enum ViewportShading { Wireframe, Shaded, Realistic }
 
-        // An action that prints its name when run from the menu.
-        private class PrintNameAction : ICuiActionCommand
+        // An action that prints its name when run from the menu. Public, so that the toolbar's dynamic
+        // RaiseCanExecuteChanged call can reach it.
+        public class PrintNameAction : ICuiActionCommand
         {
             public PrintNameAction(string name)
             {
@@ -27,9 +29,10 @@ namespace MaxControlsExample
             public string MenuText { get; private set; }
             public string ActionText { get; private set; }
 
-            public event EventHandler CanExecuteChanged { add { } remove { } }
+            public event EventHandler CanExecuteChanged;
             public bool CanExecute(object parameter) { return IsEnabled; }
             public void Execute(object parameter) { Console.WriteLine("Action: " + ActionText); }
+            public void RaiseCanExecuteChanged() { CanExecuteChanged?.Invoke(this, EventArgs.Empty); }
         }
 
         [STAThread]
@@ -57,7 +60,19 @@ namespace MaxControlsExample
             content.Children.Add(menuBar);
             content.Children.Add(shadingSelector);
             Window window = new Window { Title = "MaxControls example", Width = 480, Height = 320, Content = content };
-            new Application().Run(window);
+
+            // The host's setup of a panel's window when it is torn off the menu.
+            menuBar.CreateFloatingPanelEvent += (sender, args) =>
+            {
+                args.FloatingPanelWindow.Owner = window;
+                args.FloatingPanelWindow.DataContext = toolbarViewModel;
+            };
+
+            // The host's theme brushes that the menus read.
+            Application application = new Application();
+            application.Resources["MenuBackColor"] = SystemColors.MenuBrush;
+            application.Resources["MenuBorderColor"] = SystemColors.ActiveBorderBrush;
+            application.Run(window);
         }
     }
 }

@@ -1131,6 +1131,12 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
                     ExecuteSelectedActionCommand actionCommand = new ExecuteSelectedActionCommand();
                     actionCommand.Execute(popup.DataContext);
                     break;
+                case Key.Escape:
+                    // Seen here before the focused filter box takes Escape for itself: clears the
+                    // filter, then closes the menu.
+                    ClearFilterCommand clearFilterCommand = new ClearFilterCommand();
+                    clearFilterCommand.Execute(popup.FindName("FilterControl"));
+                    break;
                 default:
                     // Keys not listed are left unhandled so they keep routing to other handlers.
                     handled = false;

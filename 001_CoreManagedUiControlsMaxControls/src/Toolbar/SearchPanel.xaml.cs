@@ -70,6 +70,18 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
             LayoutRoot.DataContext = this;
         }
 
+        protected override void OnGotFocus(RoutedEventArgs e)
+        {
+            base.OnGotFocus(e);
+            // Focus that lands on the panel itself is passed to the filter box, which hands it to
+            // its text box, so typing goes straight into the search. Focus bubbling up from the
+            // filter box is left where it is.
+            if (e.OriginalSource == this)
+            {
+                MenuFilterInput.Focus();
+            }
+        }
+
         private void HandleClick(object sender, RoutedEventArgs e)
         {
             FrameworkElement senderElement = sender as FrameworkElement;
