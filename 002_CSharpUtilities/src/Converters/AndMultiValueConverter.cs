@@ -14,6 +14,16 @@ namespace CSharpUtilities.Converters
         public object Convert(object[] values, Type targetType, object parameter,
                               System.Globalization.CultureInfo culture)
         {
+            return Combine(values, false);
+        }
+
+        /// <summary>
+        ///     Shared with OrMultiValueConverter: the first element equal to decidingValue gives
+        ///     decidingValue, and with none the result is its opposite; the null and non-boolean rules
+        ///     are those above.
+        /// </summary>
+        internal static object Combine(object[] values, bool decidingValue)
+        {
             if (values == null || Array.IndexOf(values, null) >= 0)
             {
                 return DependencyProperty.UnsetValue;
@@ -26,13 +36,13 @@ namespace CSharpUtilities.Converters
                     return DependencyProperty.UnsetValue;
                 }
 
-                if (!(bool)values[i])
+                if ((bool)values[i] == decidingValue)
                 {
-                    return false;
+                    return decidingValue;
                 }
             }
 
-            return true;
+            return !decidingValue;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter,

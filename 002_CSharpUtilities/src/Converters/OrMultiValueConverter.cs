@@ -1,5 +1,4 @@
 using System;
-using System.Windows;
 using System.Windows.Data;
 
 namespace CSharpUtilities.Converters
@@ -14,25 +13,7 @@ namespace CSharpUtilities.Converters
         public object Convert(object[] values, Type targetType, object parameter,
                               System.Globalization.CultureInfo culture)
         {
-            if (values == null || Array.IndexOf(values, null) >= 0)
-            {
-                return DependencyProperty.UnsetValue;
-            }
-
-            for (int i = 0; i < values.Length; i++)
-            {
-                if (!(values[i] is bool))
-                {
-                    return DependencyProperty.UnsetValue;
-                }
-
-                if ((bool)values[i])
-                {
-                    return true;
-                }
-            }
-
-            return false;
+            return AndMultiValueConverter.Combine(values, true);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter,
