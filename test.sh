@@ -14,7 +14,9 @@ mkdir -p "$HOME/Desktop"
 
 # ConvertersTest needs WPF, which Mono lacks: it is built but not run. DesktopScreenTest needs a
 # display: xvfb-run gives it one.
-xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll --noresult \
+# --inprocess: the runner's separate agent process sometimes loses its remoting connection under
+# Mono ("Tcp transport error") and then runs no test.
+xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll --noresult --inprocess \
 	--where "class != CSharpUtilities.Converters.ConvertersTest" | tee .home/nunit.log
 status=${PIPESTATUS[0]}
 
