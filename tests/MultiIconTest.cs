@@ -39,6 +39,15 @@ namespace CSharpUtilities
 		}
 		
 		[Test]
+		public void TestDPIAwareImageWhenNoIconIsLargeEnough()
+		{
+			// 32x4 is wider than the 16x16 asked for, yet smaller in area: no icon is found to scale.
+			var multiIcon = new MultiIcon( new Bitmap( 32, 4 ) );
+			
+			Assert.IsNull( multiIcon.GetDPIAwareImage() );
+		}
+		
+		[Test]
 		public void TestUnreadableFileGivesEmptyMultiIcon()
 		{
 			string notAnIcon = Path.GetTempFileName();

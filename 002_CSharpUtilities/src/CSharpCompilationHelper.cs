@@ -46,7 +46,7 @@ namespace CSharpUtilities
 						failureMessages.AppendFormat("{0}\n", diag.ToString());
 					}
 					
-					throw new Exception("Error Compiling Expression: " + failureMessages.ToString());
+					throw new Exception(failureMessages.ToString());
 				}
 				
 				ms.Seek(0, SeekOrigin.Begin);

@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using NUnit.Framework;
 
 namespace CSharpUtilities
@@ -20,11 +22,10 @@ namespace CSharpUtilities
 			if( Callable )
 			{
 				// Handlers are called in order, and the value of the last one comes back; an
-				// exception from any handler is swallowed, so null can mean either a failure or a
-				// null result.
+				// exception from a handler ends the call and reaches the caller as it was thrown.
 				try{ return mDelegate.DynamicInvoke( args );}
-				catch( Exception )
-				{ }
+				catch( TargetInvocationException e )
+				{ ExceptionDispatchInfo.Capture( e.InnerException ).Throw(); }
 			}
 			return null;
 		}

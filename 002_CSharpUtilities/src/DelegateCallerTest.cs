@@ -54,6 +54,20 @@ namespace CSharpUtilities
 			Assert.IsTrue( mTwoCalled );
 		}
 		
+		[Test]
+		public void TestCallThrowingHandler()
+		{
+			MockEvent += HandleEventThrowing;
+			
+			// The handler's exception reaches the caller, as it would from a plain event call.
+			Assert.Throws<InvalidOperationException>( () => DelegateCaller.Call( MockEvent, this, EventArgs.Empty ) );
+		}
+		
+		private void HandleEventThrowing(object sender, EventArgs e)
+		{
+			throw new InvalidOperationException();
+		}
+		
 		private void HandleEventOne(object sender, EventArgs e)
 		{
 			// The arguments must reach each handler as the very same instances passed to Call.

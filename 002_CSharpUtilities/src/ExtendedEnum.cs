@@ -193,8 +193,7 @@ namespace CSharpUtilities
 		
 		public virtual bool Equals( ExtendedEnum<T,U> other )
 		{
-			// Equality compares underlying values, while GetHashCode uses Id; two instances with
-			// the same underlying value are equal yet hash differently.
+			// Equality compares underlying values, and so does GetHashCode.
 			if( other != null )
 				return mUnderlyingValue.Equals( other.mUnderlyingValue );
 			
@@ -234,7 +233,7 @@ namespace CSharpUtilities
 		
 		public override int GetHashCode()
 		{
-			return typeof( ExtendedEnum<T,U> ).GetHashCode() ^ this.Id.GetHashCode();
+			return mUnderlyingValue.GetHashCode();
 		}
 		
 		public virtual int CompareTo( ExtendedEnum<T,U> other )

@@ -35,10 +35,10 @@ namespace CSharpUtilities
 				}
 				catch ( MissingMethodException )
 				{
-                    // The formatted message is built but never used.
-                    string.Format("Unable to load MultiIcon with key '{0}' from resource!\n" +
+                    // The cause is written out; the method then returns null.
+                    Console.WriteLine(string.Format("Unable to load MultiIcon with key '{0}' from resource!\n" +
 						"Potential cause: .NET Core 8 cannot de-serialize MemoryStreams that got stored as serialized streams by the ResourceEditor.\n" +
-						"Consider changing the resource type from System.IO.MemoryStream to System.Byte[].", key);
+						"Consider changing the resource type from System.IO.MemoryStream to System.Byte[].", key));
 				}
 				catch ( Exception )
 				{

@@ -51,6 +51,7 @@ namespace CSharpUtilities
 		[Test]
 		public void TestExtendedEnumDuplication()
 		{
+			Assert.IsNotNull(DerivedExternalBall.DerivedGolfBall);
 			Assert.AreEqual(3, ExtendedEnum<ExternalBall, string>.Values.Length);
 			// Each generic closing keeps its own registry, so DuplicatedExternalBall's two values
 			// do not mix with ExternalBall's three.

@@ -26,8 +26,7 @@ namespace CSharpUtilities
 
 		/// <summary>
 		/// Copies a file, creating the destination directory and clearing read-only on the copy.
-		/// Failures after the existence check are swallowed, so callers get no signal of a failed
-		/// copy.
+		/// Failures after the existence check are passed on to the caller.
 		/// </summary>
 		public static void CopyAndMakeWriteable(string sourcePath, string destinationPath)
 		{
@@ -41,7 +40,7 @@ namespace CSharpUtilities
 			try
 			{
 				// Overwrites an existing destination file.
-				Directory.CreateDirectory(Path.GetDirectoryName(destinationPath));
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(destinationPath)));
 				File.Copy(sourcePath, destinationPath, true);
 				FileAttributes destAttributes = File.GetAttributes(destinationPath);
 
@@ -52,7 +51,7 @@ namespace CSharpUtilities
 			}
 			catch(Exception)
 			{
-				return;
+				throw;
 			}
 		}
 
@@ -88,7 +87,8 @@ namespace CSharpUtilities
 		{
 			// Checks writability before any temp file is made, then writes to a temp file,
 			// optionally validates it, and only then replaces the destination.
-			string destinationDirectoryPath = Path.GetDirectoryName(destinationPath);
+			// A bare file name lies in the current directory.
+			string destinationDirectoryPath = Path.GetDirectoryName(Path.GetFullPath(destinationPath));
 
 			bool check = true;
 			if(File.Exists(destinationPath))
@@ -169,13 +169,21 @@ namespace CSharpUtilities
 			// The temp file sits in the system temp folder, so the final Move may cross volumes
 			// and become a copy plus delete.
 			string tempFileName = Path.GetTempFileName();
-			using(FileStream stream = File.Create(tempFileName))
+			try
 			{
-				write(stream);
-				stream.Close();
+				using(FileStream stream = File.Create(tempFileName))
+				{
+					write(stream);
+					stream.Close();
+				}
+			}
+			catch(Exception)
+			{
+				File.Delete(tempFileName);
+				throw;
 			}
 
-			// If the temp file can't be validated, delete the file.
+			// If the temp file can't be validated, delete the file and report it.
 			if(validate != null && !validate(tempFileName, destinationPath))
 			{
 				// Cleanup the file.
@@ -185,18 +193,22 @@ namespace CSharpUtilities
 				}
 				catch(Exception)
 				{
-					return;
 				}
-				return;
+				throw new InvalidDataException(string.Format("The content written for '{0}' is not valid", destinationPath));
 			}
 
-			// File.Move does not overwrite, so the old file must be removed first. Between the
-			// delete and the move the destination does not exist.
+			// The temp file is first moved beside the destination, which stays untouched if that
+			// move fails; File.Replace then swaps it in within the one folder.
+			string movedFileName = Path.Combine(destinationDirectoryPath, Path.GetRandomFileName());
+			File.Move(tempFileName, movedFileName);
 			if(File.Exists(destinationPath))
 			{
-				File.Delete(destinationPath);
+				File.Replace(movedFileName, destinationPath, null);
 			}
-			File.Move(tempFileName, destinationPath);
+			else
+			{
+				File.Move(movedFileName, destinationPath);
+			}
 		}
 
 		public static void SafeWriteXml(string destinationPath, XmlWriteMethod write)
@@ -206,7 +218,7 @@ namespace CSharpUtilities
 
 		/// <summary>
 		/// The XML is reparsed from the temp file, and malformed output never replaces the
-		/// destination.
+		/// destination: InvalidDataException is thrown instead.
 		/// </summary>
 		public static void SafeWriteXml(string destinationPath, XmlWriteMethod write, XmlWriterSettings settings)
 		{

@@ -129,6 +129,45 @@ namespace CSharpUtilities
 		}
 
 		[Test]
+		public void TestSafeWriteXmlInvalidContentException()
+		{
+			File.WriteAllText(TempFile, Content);
+
+			// Nothing written is no XML document: the write is refused and the file keeps its text.
+			Assert.Throws<InvalidDataException>(() => FileUtilities.SafeWriteXml(TempFile, (XmlWriter writer) => { }));
+			Assert.AreEqual(Content, File.ReadAllText(TempFile));
+		}
+
+		[Test]
+		public void TestBareFileNameIsInCurrentDirectory()
+		{
+			string currentDirectory = Environment.CurrentDirectory;
+			string copy = TempFile + ".copy";
+			File.Delete(TempFile);
+			Environment.CurrentDirectory = Path.GetDirectoryName(TempFile);
+			try
+			{
+				FileUtilities.SafeWriteText(Path.GetFileName(TempFile), (StreamWriter writer) => writer.Write(Content));
+				Assert.AreEqual(Content, File.ReadAllText(TempFile));
+
+				FileUtilities.CopyAndMakeWriteable(TempFile, Path.GetFileName(copy));
+				Assert.AreEqual(Content, File.ReadAllText(copy));
+			}
+			finally
+			{
+				Environment.CurrentDirectory = currentDirectory;
+				File.Delete(copy);
+			}
+		}
+
+		[Test]
+		public void TestCopyAndMakeWriteableFailureException()
+		{
+			// The destination's folder would be the source file itself, so the copy cannot be made.
+			Assert.Throws<IOException>(() => FileUtilities.CopyAndMakeWriteable(TempFile, Path.Combine(TempFile, "copy.tmp")));
+		}
+
+		[Test]
 		public void TestSafeWriteXmlToDesktop()
 		{
 			// Checks writing outside the temp folder, where the final move leaves the temp volume.

@@ -22,10 +22,12 @@ namespace CSharpUtilities
     public class MultiIcon : MarshalByRefObject
     {
         /// <summary>
-        /// Set only by LoadPNGFile. Those icons wrap raw handles through Icon.FromHandle, which
-        /// does not take ownership, so the finalizer destroys them.
+        /// Set only by LoadPNGFile. Its icons are owned copies of the raw handles in
+        /// mHIconWrappers, which Icon.FromHandle does not take over, so the finalizer destroys
+        /// those handles.
         /// </summary>
         private bool DestroyIconInfinalizer = false;
+        private HICONWrapperList mHIconWrappers;
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         extern static bool DestroyIcon(IntPtr handle);
@@ -41,8 +43,8 @@ namespace CSharpUtilities
             // Icons from the other constructors keep their handles.
             if (DestroyIconInfinalizer)
             {
-                for (int i = 0; i < mIcons.Length; i++)
-                    DestroyIcon(mIcons[i].Handle);
+                for (int i = 0; i < mHIconWrappers.GetCount(); i++)
+                    DestroyIcon(mHIconWrappers.GetItem(i).GetHICON());
             }
         }
 
@@ -335,6 +337,10 @@ namespace CSharpUtilities
             }
 
             Icon smallestIconNotSmallerThan = GetSmallestIconNotSmallerThan(iconSize);
+            if (smallestIconNotSmallerThan == null)
+            {
+                return null;
+            }
 
             // Only an exact width and height match is returned as stored. Otherwise a new Icon is
             // built at the requested size.
@@ -469,14 +475,16 @@ namespace CSharpUtilities
             QtHelpers.CreateHIconsFromMultiResIcon(hiconWrappers, fileName);
 
             // One Icon is created per handle, in list order. The constructor's Sort reorders them
-            // afterwards.
+            // afterwards. Each is a copy that owns its handle, so an icon handed out stays valid
+            // after this instance is finalized.
             mIcons = new Icon[hiconWrappers.GetCount()];
             mIconImageCache = EMPTY_ICON_IMAGE_LIST;
+            mHIconWrappers = hiconWrappers;
 
             for (int i = 0; i < hiconWrappers.GetCount(); ++i)
             {
                 IntPtr hicon = hiconWrappers.GetItem(i).GetHICON();
-                mIcons[i] = Icon.FromHandle(hicon);
+                mIcons[i] = (Icon)Icon.FromHandle(hicon).Clone();
             }
 
             // Must stay after the handles are wrapped so the finalizer covers them.

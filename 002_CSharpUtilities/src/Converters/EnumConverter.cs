@@ -57,9 +57,9 @@ namespace CSharpUtilities.Converters
                     return;
                 }
 
-                // Assigning a new dictionary does not clear mAvailableValues, so strings loaded
-                // earlier stay in use.
+                // The strings are loaded again from the new dictionary.
                 mReferenceDictionary = value;
+                mAvailableValues = null;
             }
         }
 
@@ -91,7 +91,8 @@ namespace CSharpUtilities.Converters
             CheckArrayLength(enumValues);
 
             // Example: for values A, B, C and the resource "x,y,z", B maps to "y".
-            return AvailableValues[Array.IndexOf(enumValues, value)];
+            int index = Array.IndexOf(enumValues, value);
+            return index < 0 ? DependencyProperty.UnsetValue : AvailableValues[index];
         }
 
         /// <summary>
@@ -121,7 +122,8 @@ namespace CSharpUtilities.Converters
 
             // This is the reverse positional lookup. The string's index in AvailableValues selects
             // the enum value at the same index.
-            return enumValues.GetValue(Array.IndexOf(AvailableValues, value));
+            int index = Array.IndexOf(AvailableValues, value);
+            return index < 0 ? DependencyProperty.UnsetValue : enumValues.GetValue(index);
         }
 
         #endregion
