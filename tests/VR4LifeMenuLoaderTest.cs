@@ -30,6 +30,8 @@ namespace VR4LifeConnector
 			StringAssert.Contains( "menuMan.createMenu \"Vr4Life\"", script );
 			StringAssert.Contains( "menuMan.createActionItem \"VR4Life_Launcher\" \"Immerse Games\"", script );
 			StringAssert.Contains( "menuMan.createActionItem \"VR4Life_Update\" \"Immerse Games\"", script );
+			// The callback runs the function later, outside the script's block, so the function is a global.
+			StringAssert.Contains( "global setupVRMenu", script );
 			// The callback is removed before it is added again, so it never runs twice.
 			Assert.Less( script.IndexOf( "removeScripts" ), script.IndexOf( "addScript" ) );
 		}

@@ -13,6 +13,7 @@ namespace VR4LifeConnector
             // This script manually clears and rebuilds the top-level menu via callback
             var mxs = @"
             (
+                global setupVRMenu
                 fn setupVRMenu = (
                     local mbar = menuMan.getMainMenuBar()
                     local existing = menuMan.findMenu ""Vr4Life""
