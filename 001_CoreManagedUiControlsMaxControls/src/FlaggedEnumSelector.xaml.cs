@@ -159,6 +159,14 @@ namespace CoreManagedUiControls.MaxControls
                this.Items = new ReadOnlyCollection<EnumSelectionEntry>(values);
             }
          }
+         else if (this.Value != null)
+         {
+            // Value set from outside: the entries follow it. The handlers are taken off while the
+            // check states change, so those changes do not write back to Value.
+            foreach (EnumSelectionEntry entry in this.Items)
+               entry.IsCheckedChanged -= EnumChanged;
+            SetupValues(this.AvailableValues);
+         }
       }
 
       private void SetupValues(EnumSelectionEntry[] values)

@@ -237,6 +237,10 @@ namespace CoreManagedUiControls.MaxControls
         {
             e.Handled = true;
             MaxTextBox textBox = (MaxTextBox)e.Source;
+            if (textBox.IsReadOnly)
+            {
+                return;
+            }
             // The change block batches the clear and the three appends into one change.
             using (textBox.DeclareChangeBlock())
             {

@@ -73,7 +73,7 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
                 // highlighted.
                 if (ViewModel.ResultItems.Count >= 1 && ViewModel.HighlightedIndex != -1) {
                     ToolbarItem itemToExecute = ViewModel.ResultItems [ViewModel.HighlightedIndex];
-                    if (itemToExecute.Action.IsEnabled)
+                    if (itemToExecute.Action != null && itemToExecute.Action.IsEnabled)
                         commandToExecute = itemToExecute.Action;
                 }
                 // The window is closed before the command runs, so the action executes with the
@@ -90,9 +90,11 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
 
             case Key.Down:
                 // With a single result, Down does nothing. The modulo wraps the last result back
-                // to the first. For example, with 3 results, index 2 goes to 0.
+                // to the first. For example, with 3 results, index 2 goes to 0, and -1 (nothing
+                // highlighted) goes to 0.
                 if (ViewModel.ResultItems.Count > 1) {
-                    ViewModel.ResultItems [ViewModel.HighlightedIndex].IsHighlighted = false;
+                    if (ViewModel.HighlightedIndex != -1)
+                        ViewModel.ResultItems [ViewModel.HighlightedIndex].IsHighlighted = false;
                     ViewModel.HighlightedIndex += 1;
                     ViewModel.HighlightedIndex %= ViewModel.ResultItems.Count;
                     ViewModel.ResultItems [ViewModel.HighlightedIndex].IsHighlighted = true;
@@ -101,7 +103,8 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
 
             case Key.Up:
                 if (ViewModel.ResultItems.Count > 1) {
-                    ViewModel.ResultItems [ViewModel.HighlightedIndex].IsHighlighted = false;
+                    if (ViewModel.HighlightedIndex != -1)
+                        ViewModel.ResultItems [ViewModel.HighlightedIndex].IsHighlighted = false;
                     ViewModel.HighlightedIndex -= 1;
                     // This wraps from the first result to the last.
                     if (ViewModel.HighlightedIndex < 0) {

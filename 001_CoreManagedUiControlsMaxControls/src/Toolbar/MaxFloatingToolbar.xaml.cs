@@ -430,6 +430,8 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
                 DragMoveNestingCount--;
                 if (DragMoveNestingCount == 0)
                 {
+                    // The drag is over, so the next press stores its own offset again.
+                    IgnoreSetDragOffset = false;
                     // With a null background, the bar's empty areas no longer take hit tests;
                     // presses on its children still bubble up to it.
                     ManagementBarGrid.Background = null;
@@ -844,7 +846,7 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
         private void Window_LocationChanged(object sender, EventArgs e)
         {
             Point mousePoint = MouseUtils.GetMouseAbsoluteScreenPositionNative();
-            // This makes SetDragOffset a no-op until Window_MouseMove next assigns the flag.
+            // This makes SetDragOffset a no-op until the drag in Window_MouseMove ends.
             IgnoreSetDragOffset = true;
             // The search also clears stale indicators on the toolbars it visits, so each move
             // shows at most a fresh highlight.

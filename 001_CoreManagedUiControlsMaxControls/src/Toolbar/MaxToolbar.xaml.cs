@@ -349,7 +349,7 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
             {
                 if (null == tab || null == tab.Panels)
                 {
-                    return;
+                    continue;
                 }
 
                 foreach (ToolbarPanel panel in tab.Panels)

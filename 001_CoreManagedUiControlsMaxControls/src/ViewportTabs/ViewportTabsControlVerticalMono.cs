@@ -142,10 +142,12 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
         public ViewportTabsControlVerticalMono ()
         {
             // In the designer, Views is filled with sample tabs before InitializeComponent runs,
-            // so the XAML has something to show. At run time Views keeps its registered default
-            // until a caller sets it.
+            // so the XAML has something to show. At run time each control starts with an empty
+            // collection of its own until a caller sets it.
             if (System.ComponentModel.DesignerProperties.GetIsInDesignMode (this)) {
                 Views = new SampleData ();
+            } else {
+                Views = new ObservableCollection<ViewportTab> ();
             }
 
             InitializeComponent ();
