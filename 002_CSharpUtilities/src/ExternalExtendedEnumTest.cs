@@ -10,10 +10,10 @@ namespace CSharpUtilities
 	/// underlying value and compares them by that value.
 	/// </summary>
 	[TestFixture]
-	public class ExternalExtendeEnumTest
+	public class ExternalExtendedEnumTest
 	{
 		[Test]
-		public void TestStaticConstrutor()
+		public void TestStaticConstructor()
 		{
 			// The static constructor creates an instance without storing it, yet it must still be
 			// counted, so construction alone registers a value.

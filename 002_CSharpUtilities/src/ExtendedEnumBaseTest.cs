@@ -6,7 +6,7 @@ using NUnit.Framework;
 namespace CSharpUtilities
 {
 	[TestFixture]
-	public class ExtenedeEnumBaseTest
+	public class ExtendedEnumBaseTest
 	{
 		[Test]
 		public void TestGetValuesFromIncorrectType()
