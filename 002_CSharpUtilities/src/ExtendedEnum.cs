@@ -292,14 +292,14 @@ namespace CSharpUtilities
 			mId = id;
 		}
 		
-		internal void CheckCuriouslyRecursiveTemplatePattern( System.Type derivedType, System.Type enumeratedType )
+		internal void CheckCuriouslyRecursiveTemplatePattern( System.Type enumeratedType, System.Type implementingType )
 		{
-			if( derivedType.IsAssignableFrom( enumeratedType ) )
+			if( enumeratedType.IsAssignableFrom( implementingType ) )
 				return;
 			
 			throw new ArgumentException( string.Format( "Enumerated Type {0} is not assignable from the implementing type {1}. The implementing type must be equal to ExtendedEnum<T>’s generic parameter T or derive from T",
-			             derivedType.ToString(),
-			             enumeratedType.ToString()
+			             enumeratedType.ToString(),
+			             implementingType.ToString()
 			           ) );
 		}
 

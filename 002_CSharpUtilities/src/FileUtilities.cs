@@ -110,9 +110,9 @@ namespace CSharpUtilities
 				}
 
 				// Check to see if the file attributes are okay
-				bool isIllegalAttribute = 0 == (IllegalFileWriteAttributes & File.GetAttributes(destinationPath));
+				bool hasLegalAttributes = 0 == (IllegalFileWriteAttributes & File.GetAttributes(destinationPath));
 
-				check = fileIsWritable && isIllegalAttribute;
+				check = fileIsWritable && hasLegalAttributes;
 			}
 			else if(Directory.Exists(destinationDirectoryPath))
 			{
@@ -139,9 +139,9 @@ namespace CSharpUtilities
 				catch(Exception) { }
 
 				// Check to see if the directory attributes are okay
-				bool isIllegalAttribute = 0 == (IllegalDirectoryWriteAttributes & File.GetAttributes(destinationDirectoryPath));
+				bool hasLegalAttributes = 0 == (IllegalDirectoryWriteAttributes & File.GetAttributes(destinationDirectoryPath));
 
-				check = fileIsWritable && isIllegalAttribute;
+				check = fileIsWritable && hasLegalAttributes;
 			}
 			else
 			{
@@ -157,8 +157,8 @@ namespace CSharpUtilities
 				{
 					Console.WriteLine(e.Message);
 				}
-				bool isIllegalAttribute = 0 == (IllegalDirectoryWriteAttributes & File.GetAttributes(destinationDirectoryPath));
-				check = fileIsCreatable && isIllegalAttribute;
+				bool hasLegalAttributes = 0 == (IllegalDirectoryWriteAttributes & File.GetAttributes(destinationDirectoryPath));
+				check = fileIsCreatable && hasLegalAttributes;
 			}
 
 			if(!check)

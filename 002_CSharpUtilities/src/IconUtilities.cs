@@ -166,19 +166,19 @@ namespace CSharpUtilities
 		/// </summary>
 		private static Icon BuildIcon(IconFileHeader header, IconFileEntry entry, Stream inputIconStream)
 		{
-			using (var stream = new BinaryWriter(new MemoryStream()))
+			using (var binaryWriter = new BinaryWriter(new MemoryStream()))
 			{
-				stream.Write(header.Reserved);
-				stream.Write(header.Type);
-				stream.Write(SINGLE_ICON_COUNT);
-				stream.Write(entry.Width);
-				stream.Write(entry.Height);
-				stream.Write(entry.ColorCount);
-				stream.Write(entry.Reserved);
-				stream.Write(entry.Planes);
-				stream.Write(entry.BitCount);
-				stream.Write(entry.BytesInRes);
-				stream.Write(SINGLE_ICON_OFFSET);
+				binaryWriter.Write(header.Reserved);
+				binaryWriter.Write(header.Type);
+				binaryWriter.Write(SINGLE_ICON_COUNT);
+				binaryWriter.Write(entry.Width);
+				binaryWriter.Write(entry.Height);
+				binaryWriter.Write(entry.ColorCount);
+				binaryWriter.Write(entry.Reserved);
+				binaryWriter.Write(entry.Planes);
+				binaryWriter.Write(entry.BitCount);
+				binaryWriter.Write(entry.BytesInRes);
+				binaryWriter.Write(SINGLE_ICON_OFFSET);
 				// Rejects offsets and lengths that fall outside the input, before allocating or
 				// seeking; the long cast stops the sum from overflowing.
 				if (entry.BytesInRes < 0 || entry.ImageOffset < 0
@@ -191,11 +191,11 @@ namespace CSharpUtilities
 				inputIconStream.Position = entry.ImageOffset;
 				// A single Read may return fewer bytes than asked; any shortfall stays zero.
 				inputIconStream.Read(imageData, 0, entry.BytesInRes);
-				stream.Write(imageData);
-				stream.Flush();
-				stream.BaseStream.Position = 0;
+				binaryWriter.Write(imageData);
+				binaryWriter.Flush();
+				binaryWriter.BaseStream.Position = 0;
 
-				return new Icon(stream.BaseStream, entry.Width, entry.Height);
+				return new Icon(binaryWriter.BaseStream, entry.Width, entry.Height);
 			}
 		}
 	}

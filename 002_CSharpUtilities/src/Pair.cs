@@ -61,34 +61,34 @@ namespace CSharpUtilities
 
             Pair<TFirst, TSecond> right = (Pair<TFirst, TSecond>)o;
 
-            bool aFlagsAreEqual = false;
+            bool firstAreEqual = false;
             if (First != null && right.First != null)
             {
-                aFlagsAreEqual = First.Equals(right.First);
+                firstAreEqual = First.Equals(right.First);
             }
             else
             {
                 // Reached when either side is null: they are equal only if both are.
-                aFlagsAreEqual = First == null && right.First == null;
+                firstAreEqual = First == null && right.First == null;
             }
 
             // Returns early, so Second is compared only when the First values match.
-            if (!aFlagsAreEqual)
+            if (!firstAreEqual)
             {
                 return false;
             }
 
-            bool bAreEqual = false;
+            bool secondAreEqual = false;
             if (Second != null && right.Second != null)
             {
-                bAreEqual = Second.Equals(right.Second);
+                secondAreEqual = Second.Equals(right.Second);
             }
             else
             {
-                bAreEqual = Second == null && right.Second == null;
+                secondAreEqual = Second == null && right.Second == null;
             }
 
-            return bAreEqual;
+            return secondAreEqual;
         }
 
         private readonly TFirst mFirst;

@@ -103,16 +103,16 @@ namespace CSharpUtilities
         [Test]
         public void TestSetConstructor()
         {
-            Set<Int32> original = new Set<Int32>(mLhs);
+            Set<Int32> copy = new Set<Int32>(mLhs);
 
-            Int32[] mLhsItems = ArrayProducer.ToArray(mLhs);
-            Int32[] originalItems = ArrayProducer.ToArray(original);
-            Assert.AreEqual(mLhsItems, originalItems);
+            Int32[] lhsItems = ArrayProducer.ToArray(mLhs);
+            Int32[] copyItems = ArrayProducer.ToArray(copy);
+            Assert.AreEqual(lhsItems, copyItems);
 
             // The copy must keep the same comparer object as its source.
-            Assert.AreSame(mLhs.Comparer, original.Comparer);
-            original.Add(10);
-            Assert.IsTrue(original.Contains(10));
+            Assert.AreSame(mLhs.Comparer, copy.Comparer);
+            copy.Add(10);
+            Assert.IsTrue(copy.Contains(10));
             // Adding to the copy must leave the source unchanged.
             Assert.IsFalse(mLhs.Contains(10));
         }
