@@ -20,7 +20,7 @@ namespace CSharpUtilities
 		private int mHeight;
 		private short mPlanes = 1;
 		private short mColorBitCount = DEFAULT_COLOR_BIT_COUNT;
-		private int mCompression = (int)0x00;
+		private int mCompression = 0x00;
 		private int mTotalImageByteCount;
 		private int mXPixelsPerMeter;
 		private int mYPixelsPerMeter;
@@ -93,7 +93,7 @@ namespace CSharpUtilities
 			mTotalImageByteCount = CalculateTotalImageByteCount();
 
 			mXorMask = new byte[GetXorMaskBytes()];
-			int xorBytesPerLine = CalculateBytesPerLine(mWidth, (int)mColorBitCount);
+			int xorBytesPerLine = CalculateBytesPerLine(mWidth, mColorBitCount);
 			for (int i = 0; i < mHeight; ++i)
 			{
 				// Rows on disk run bottom-up; each is placed so mXorMask is top-down, matching
@@ -111,9 +111,8 @@ namespace CSharpUtilities
 			var binaryWriter = new BinaryWriter(stream);
 			binaryWriter.Write(mHeaderSize);
 			binaryWriter.Write(mWidth);
-			// Width 16 gives 32 in the header: 16 rows of colour plus 16 of AND mask.
-			int mDoubledHeight = mHeight * 2;
-			binaryWriter.Write(mDoubledHeight);
+			// Height 16 gives 32 in the header: 16 rows of colour plus 16 of AND mask.
+			binaryWriter.Write(mHeight * 2);
 			binaryWriter.Write(mPlanes);
 			binaryWriter.Write(mColorBitCount);
 			binaryWriter.Write(mCompression);
@@ -128,7 +127,7 @@ namespace CSharpUtilities
 			binaryWriter.Write(mUsedColorCount);
 			binaryWriter.Write(mImportantColorCount);
 
-			int xorBytesPerLine = CalculateBytesPerLine(mWidth, (int)mColorBitCount);
+			int xorBytesPerLine = CalculateBytesPerLine(mWidth, mColorBitCount);
 			for (int i = 0; i < mHeight; ++i)
 			{
 				binaryWriter.Write(mXorMask, (mHeight - i - 1) * xorBytesPerLine, xorBytesPerLine);
@@ -248,7 +247,7 @@ namespace CSharpUtilities
 			var ptr = bitmapData.Scan0;
 			// At 32 bits per pixel the row is width*4 bytes, already aligned, so this equals the
 			// locked stride.
-			var buffSize = CalculateBytesPerLine(bitmap.Width, (int)DEFAULT_COLOR_BIT_COUNT) * bitmap.Height;
+			var buffSize = CalculateBytesPerLine(bitmap.Width, DEFAULT_COLOR_BIT_COUNT) * bitmap.Height;
 			var byteBuffer = new byte[buffSize];
 			Marshal.Copy(ptr, byteBuffer, 0, buffSize);
 

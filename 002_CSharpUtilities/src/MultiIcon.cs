@@ -243,7 +243,6 @@ namespace CSharpUtilities
 
         public int GetLargestIconIndexNotLargerThan(System.Drawing.Size maximumSize)
         {
-            float scalingFactor = DPIUtilities.GetUIScaleFactor();
             // Only this maximum passes through DPIScaleSize. The minimum in
             // GetSmallestIconIndexNotSmallerThan is compared unscaled.
             System.Drawing.Size dpiAwareMaximumSize = DPIUtilities.DPIScaleSize(maximumSize);
