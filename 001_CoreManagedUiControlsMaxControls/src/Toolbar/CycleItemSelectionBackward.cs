@@ -43,8 +43,8 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
             if (tab == null)
                 return;
 
-            var al = new List<ToolbarItem>(tab.GetVisibleItems());
-            if (al.Count == 0)
+            var visibleItems = new List<ToolbarItem>(tab.GetVisibleItems());
+            if (visibleItems.Count == 0)
                 return;
 
             tab.CurrentSelectionType = ToolbarTab.SelectionInputType.Keyboard;
@@ -52,15 +52,15 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
             // selection, so the highlight jumps to the last visible item.
             if (tab.CurrentHighlightedSelection != null
                 && tab.CurrentHighlightedSelection.IsInFilterCondition) {
-                int index = al.FindIndex (item => { return item == tab.CurrentHighlightedSelection; });
+                int index = visibleItems.FindIndex (item => { return item == tab.CurrentHighlightedSelection; });
                 // The selection wraps from first to last. For example, with 5 items, index 0 goes
                 // to 4 and index 3 goes to 2.
                 if (index == 0)
-                    tab.CurrentHighlightedSelection = al [al.Count - 1];
+                    tab.CurrentHighlightedSelection = visibleItems [visibleItems.Count - 1];
                 else
-                    tab.CurrentHighlightedSelection = al [index -1];
+                    tab.CurrentHighlightedSelection = visibleItems [index -1];
             } else {
-                tab.CurrentHighlightedSelection = al [al.Count - 1];
+                tab.CurrentHighlightedSelection = visibleItems [visibleItems.Count - 1];
             }
 
             // hide the shortcut keys so that it's easier to see what is selected.

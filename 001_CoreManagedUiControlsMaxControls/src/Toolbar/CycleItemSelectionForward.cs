@@ -44,8 +44,8 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
                 return;
 
             // This is a snapshot of the visible items taken when the command runs.
-            var al = new List<ToolbarItem>(tab.GetVisibleItems());
-            if (al.Count == 0)
+            var visibleItems = new List<ToolbarItem>(tab.GetVisibleItems());
+            if (visibleItems.Count == 0)
                 return;
 
             // Marking the selection as keyboard-driven is done before the highlight changes.
@@ -54,10 +54,10 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
                 // The selection wraps from last to first. For example, with 5 items, index 4 goes
                 // to 0. If the highlighted item is no longer visible, FindIndex returns -1 and the
                 // +1 lands on the first item.
-                int index = (al.FindIndex (item => { return item == tab.CurrentHighlightedSelection; }) + 1) % al.Count;
-                tab.CurrentHighlightedSelection = al [index];
+                int index = (visibleItems.FindIndex (item => { return item == tab.CurrentHighlightedSelection; }) + 1) % visibleItems.Count;
+                tab.CurrentHighlightedSelection = visibleItems [index];
             } else {
-                tab.CurrentHighlightedSelection = al [0];
+                tab.CurrentHighlightedSelection = visibleItems [0];
             }
 
             // hide the shortcut keys so that it's easier to see what is selected.

@@ -123,11 +123,11 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
 
                 // Tabs and panels are matched by exact, case-sensitive name, and the first match
                 // wins. XML entries with no matching tab or panel are skipped silently.
-                XmlAttribute nameAttr = tabNode.Attributes[ToolbarTab.NamePropertyName];
+                XmlAttribute attribute = tabNode.Attributes[ToolbarTab.NamePropertyName];
                 ToolbarTab tab = null;
                 foreach (ToolbarTab cur in Tabs)
                 {
-                    if (null != cur && cur.Name == nameAttr.Value)
+                    if (null != cur && cur.Name == attribute.Value)
                     {
                         tab = cur;
                         break;
@@ -146,11 +146,11 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
                         continue;
                     }
 
-                    nameAttr = panelNode.Attributes[ToolbarPanel.NamePropertyName];
+                    attribute = panelNode.Attributes[ToolbarPanel.NamePropertyName];
                     ToolbarPanel panel = null;
                     foreach (ToolbarPanel curPanel in tab.Panels)
                     {
-                        if (null != curPanel && curPanel.Name == nameAttr.Value)
+                        if (null != curPanel && curPanel.Name == attribute.Value)
                         {
                             panel = curPanel;
                             break;
@@ -162,24 +162,24 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
                         continue;
                     }
 
-                    nameAttr = panelNode.Attributes[ToolbarPanel.IsFlyoutModePropertyName];
-                    if (null != nameAttr)
+                    attribute = panelNode.Attributes[ToolbarPanel.IsFlyoutModePropertyName];
+                    if (null != attribute)
                     {
                         // Convert.ToBoolean on a string accepts only "true" or "false", ignoring
                         // case and surrounding white space. Any other text throws FormatException.
-                        panel.IsFlyoutMode = Convert.ToBoolean(nameAttr.Value);
+                        panel.IsFlyoutMode = Convert.ToBoolean(attribute.Value);
                     }
 
-                    nameAttr = panelNode.Attributes[ToolbarPanel.StripIconPropertyName];
-                    if (null != nameAttr)
+                    attribute = panelNode.Attributes[ToolbarPanel.StripIconPropertyName];
+                    if (null != attribute)
                     {
-                        panel.StripIcon = Convert.ToBoolean(nameAttr.Value);
+                        panel.StripIcon = Convert.ToBoolean(attribute.Value);
                     }
 
-                    nameAttr = panelNode.Attributes[ToolbarPanel.StripTextPropertyName];
-                    if (null != nameAttr)
+                    attribute = panelNode.Attributes[ToolbarPanel.StripTextPropertyName];
+                    if (null != attribute)
                     {
-                        panel.StripText = Convert.ToBoolean(nameAttr.Value);
+                        panel.StripText = Convert.ToBoolean(attribute.Value);
                     }
                 }
             }
@@ -1253,14 +1253,14 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
 
         private void HandleMouseMoveOnGrid(object sender, MouseEventArgs e)
         {
-            FrameworkElement panelsPopup = sender as FrameworkElement;
+            FrameworkElement itemGrid = sender as FrameworkElement;
 
-            if (null == panelsPopup)
+            if (null == itemGrid)
             {
                 return;
             }
 
-            IconTextButton iconTextButton = panelsPopup.FindName("iconTextButton") as IconTextButton;
+            IconTextButton iconTextButton = itemGrid.FindName("iconTextButton") as IconTextButton;
             if (null == iconTextButton)
             {
                 return;

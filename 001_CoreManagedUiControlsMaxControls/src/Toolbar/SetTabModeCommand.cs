@@ -39,8 +39,8 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
         public void Execute(object parameter)
         {
             // Any parameter that is not a Toolbar, including null, makes this a no-op.
-            var tab = parameter as UiViewModels.ActionContainer.Toolbar;
-            if (tab == null)
+            var toolbar = parameter as UiViewModels.ActionContainer.Toolbar;
+            if (toolbar == null)
             {
                 return;
             }
@@ -50,18 +50,18 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
             switch (TabModeToSet)
             {
                 case TabMode.ShowIconAndText:
-                    tab.ShowIcon = true;
-                    tab.ShowText = true;
+                    toolbar.ShowIcon = true;
+                    toolbar.ShowText = true;
                     break;
 
                 case TabMode.ShowIcon:
-                    tab.ShowIcon = true;
-                    tab.ShowText = false;
+                    toolbar.ShowIcon = true;
+                    toolbar.ShowText = false;
                     break;
 
                 case TabMode.ShowText:
-                    tab.ShowIcon = false;
-                    tab.ShowText = true;
+                    toolbar.ShowIcon = false;
+                    toolbar.ShowText = true;
                     break;
                 default:
                     break;

@@ -49,24 +49,24 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
             }
 
             string longestName = "";
-            var itemsPanels = new Collection<ToolbarItem> ();
+            var items = new Collection<ToolbarItem> ();
             foreach (var panel in panels) {
                 // This filter is repeated because a panel list passed in directly has not been
                 // filtered yet.
                 if (!panel.IsFlyoutMode &&  ! panel.IsIconsOnly) {
                     foreach (var item in panel.Items) {
                         if (item.Action != null)
-                            itemsPanels.Add (item);
+                            items.Add (item);
                     }
                 }
             }
 
             // Titles are ranked by character count, not rendered width. OrderByDescending is
             // stable, so the first of several equally long titles wins.
-            var ac = Enumerable.OrderByDescending (itemsPanels, p => { return p.Title.Length; });
+            var itemsByTitleLength = Enumerable.OrderByDescending (items, p => { return p.Title.Length; });
             string longestShortcut = "";
-            if (Enumerable.Count (ac) > 0) {
-                var mi = Enumerable.ElementAt (ac, 0);
+            if (Enumerable.Count (itemsByTitleLength) > 0) {
+                var mi = Enumerable.ElementAt (itemsByTitleLength, 0);
                 if (mi != null) {
                     longestName = mi.Title;
                     // The shortcut is read by reflection because ShortcutString is not assumed on
