@@ -101,7 +101,7 @@ namespace CoreManagedUiControls.MaxControls
       }
       public static readonly DependencyProperty ShowUnderlinedShortcutKeyProperty =
           DependencyProperty.Register("ShowUnderlinedShortcutKey", typeof(bool), typeof(IconTextButton),
-          new PropertyMetadata((bool?)false));
+          new PropertyMetadata(false));
 
       public bool CollapseToTextSize
       {

@@ -201,9 +201,9 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
 
                 XmlNode menuNode = floatingMenusNode.ChildNodes[menuIndex];
                 XmlAttribute attribute = menuNode.Attributes[MaxToolbar.MaxMenuFloatingMenuLeftName];
-                floatingToolbar.Left = Convert.ToDouble(attribute.Value.ToString());
+                floatingToolbar.Left = Convert.ToDouble(attribute.Value);
                 attribute = menuNode.Attributes[MaxToolbar.MaxMenuFloatingMenuTopName];
-                floatingToolbar.Top = Convert.ToDouble(attribute.Value.ToString());
+                floatingToolbar.Top = Convert.ToDouble(attribute.Value);
 
                 for (int childIndex = 0; childIndex < menuNode.ChildNodes.Count; childIndex++)
                 {
@@ -232,7 +232,7 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
                             }
 
                             attribute = panelNode.Attributes[ToolbarPanel.NamePropertyName];
-                            if (panel.Name != attribute.Value.ToString())
+                            if (panel.Name != attribute.Value)
                             {
                                 continue;
                             }

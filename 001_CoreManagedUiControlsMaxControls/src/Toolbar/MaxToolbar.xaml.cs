@@ -683,7 +683,7 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
                 return;
             }
 
-            Point currentPoint = e.GetPosition((IInputElement)container);
+            Point currentPoint = e.GetPosition(container);
 
             // Per-tab state machine: NotStarted to Hover on the first move, Hover to Lock once the
             // path is long and flat enough, and back to NotStarted on any leftward step or on

@@ -15,7 +15,7 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
             "SearchFilter",
             typeof(string),
             typeof(SearchPanel),
-            new FrameworkPropertyMetadata((PropertyChangedCallback)null));
+            new FrameworkPropertyMetadata(null));
 
         public string SearchFilter
         {
@@ -27,11 +27,11 @@ namespace CoreManagedUiControls.MaxControls.Toolbar
             "ResultItems",
             typeof(object),
             typeof(SearchPanel),
-            new FrameworkPropertyMetadata((PropertyChangedCallback)null));
+            new FrameworkPropertyMetadata(null));
 
         public object ResultItems
         {
-            get { return (object)GetValue(ResultItemsProperty); }
+            get { return GetValue(ResultItemsProperty); }
             set { SetValue(ResultItemsProperty, value); }
         }
 

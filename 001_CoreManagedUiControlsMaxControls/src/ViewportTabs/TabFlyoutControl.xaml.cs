@@ -68,7 +68,7 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
         }
         public object CreatePresetParameter
         {
-            get { return (object)GetValue(CreatePresetParameterProperty); }
+            get { return GetValue(CreatePresetParameterProperty); }
             set { SetValue(CreatePresetParameterProperty, value); }
         }
         public ICommand DeleteCommand
@@ -78,7 +78,7 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
         }
         public object DeleteParameter
         {
-            get { return (object)GetValue(DeleteParameterProperty); }
+            get { return GetValue(DeleteParameterProperty); }
             set { SetValue(DeleteParameterProperty, value); }
         }
 

@@ -117,7 +117,7 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
 
         public object ParentPopup
         {
-            get { return (object)GetValue(ParentPopupProperty); }
+            get { return GetValue(ParentPopupProperty); }
             set { SetValue(ParentPopupProperty, value); }
         }
         

@@ -85,9 +85,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.SingleViewport, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 4, 4, 4 },
                 ViewportRowSpans = new[] { 1, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 4, 4, 4 },
@@ -99,9 +99,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.DualHorizontalViewport, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.524*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.476*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.476*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 0, 4, 4 },
                 ViewportRowSpans = new[] { 1, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 1, 4, 4 },
@@ -113,9 +113,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.DualHorizontalViewportWithSmallerLeft, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 1, 0, 4 },
                 ViewportRowSpans = new[] { 1, 1, 2, 1 },
                 ViewportColumns = new[] { 0, 0, 1, 4 },
@@ -129,7 +129,7 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"),
                     (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.66*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.66*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 1, 2, 0 },
                 ViewportRowSpans = new[] { 1, 1, 1, 3 },
                 ViewportColumns = new[] { 0, 0, 0, 1 },
@@ -140,9 +140,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.Quad, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 0, 1, 1 },
                 ViewportRowSpans = new[] { 1, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 1, 0, 1 },
@@ -154,9 +154,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.QuadWithWAllLeft, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.66*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.66*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 1, 4, 4 },
                 ViewportRowSpans = new[] { 1, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 0, 4, 4 },
@@ -168,9 +168,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.QuadWithWAllRight, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 0, 1, 4 },
                 ViewportRowSpans = new[] { 2, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 1, 1, 4 },
@@ -184,7 +184,7 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"),
                     (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.7*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.3*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.3*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 0, 1, 2 },
                 ViewportRowSpans = new[] { 3, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 1, 1, 1 },
@@ -195,9 +195,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.QuadWithWAllTop, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.66*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 1, 4, 4 },
                 ViewportRowSpans = new[] { 1, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 0, 4, 4 },
@@ -209,9 +209,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.DualVerticalViewport, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 1, 1, 4 },
                 ViewportRowSpans = new[] { 1, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 0, 1, 4 },
@@ -236,9 +236,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.WAll, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 1, 4, 4 },
                 ViewportRowSpans = new[] { 1, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 0, 4, 4 },
@@ -250,9 +250,9 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.StackedFullWithLeftRigthSplit, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.5*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 ViewportRows = new[] { 0, 0, 1, 4 },
                 ViewportRowSpans = new[] { 1, 1, 1, 1 },
                 ViewportColumns = new[] { 0, 1, 0, 4 },
@@ -264,7 +264,7 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
             LayoutToGridDefinitions.Add(ViewportTab.ViewportLayout.StackedFullWithTopBottomSplit, new GridParameter
             {
                 GridRows = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"),
-                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.66*"), gridLengthConverter.ConvertFromInvariantString("0") as GridLength? ?? new GridLength() },
+                    (GridLength)gridLengthConverter.ConvertFromInvariantString("0.66*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0") },
                 GridColumns = new[] { (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"),
                     (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*"), (GridLength)gridLengthConverter.ConvertFromInvariantString("0.33*") },
                 ViewportRows = new[] { 0, 0, 0, 1 },
@@ -295,8 +295,6 @@ namespace CoreManagedUiControls.MaxControls.ViewportTabs
         /// </summary>
         private void AdjustRepresentationForLayout(ViewportTab.ViewportLayout layout)
         {
-            var gridLengthConverter = new GridLengthConverter();
-
             // For a layout with no table entry nothing is changed, and the previous arrangement
             // stays on screen.
             if (LayoutToGridDefinitions.TryGetValue(layout, out var gridParameter))
